@@ -1,0 +1,16 @@
+using System.Windows.Controls;
+
+namespace FenriTec
+{
+    public partial class FinancialInstumrntItem : UserControl
+    {
+        /// <summary>
+        /// InitializeComponent must run first so the symbol and description TextBlocks exist.
+        /// </summary>
+        public FinancialInstumrntItem()
+        {
+            InitializeComponent();
+        }
+
+    }
+}
