@@ -1220,16 +1220,16 @@ namespace FenriTec {
             dropDownlistBoxEntity.Visibility = System.Windows.Visibility.Collapsed;
             if (similarStocksList.Count > 0) {
                 #region Check_list_uniqueness
-                // Take(100) only caps the count and removes no repeats. The list is then cut to
+                // Repeats are removed and the count capped at 100. The list is then cut to
                 // NUM_SYMBOLS_TO_RETRIEVE (8).
-                var nonRepeatCollect = similarStocksList.Select(p => p).Take(100);
+                var nonRepeatCollect = removeDuplicates(similarStocksList).Take(100);
                 similarStocksList = nonRepeatCollect.ToList();
                 #endregion Check_list_uniqueness
                 #region Add_similar_stocks_to_wrap_panel
                 similarStocksWP.Children.Clear();
-                // Results are drawn only when more than one symbol comes back. A single result
-                // leaves the panel empty, with no "No matchs found" text.
-                if (nonRepeatCollect.Count() > 1) {
+                // A single result that is the searched symbol itself ends in the "No matchs found"
+                // text of PresentLongAndShortTermSymbols.
+                if (nonRepeatCollect.Count() > 0) {
                     var NonRepeat = similarStocksList.Select(p => p).Take(NUM_SYMBOLS_TO_RETRIEVE);
                     similarStocksList = NonRepeat.ToList();
                 
