@@ -266,9 +266,10 @@ namespace FenriTec {
             } catch (Exception Err) {
                 #region Catch
                 // Any failure while loading the week tables from the service ends here, and the
-                // window closes because the timeline cannot be drawn without them.
+                // window closes once loaded because the timeline cannot be drawn without them:
+                // closing it inside its constructor would make the Show that follows throw.
                 MessageBox.Show("Communication has been interrupted - please check www.calteren.com.");
-                this.Close();
+                this.Loaded += delegate { this.Close(); };
                 #endregion Catch
             }
 
@@ -439,8 +440,9 @@ namespace FenriTec {
 
 
                 PresentWeekIncreaser(chosenIndex1);
-                buttonUp.IsEnabled = true;
-                buttonDown.IsEnabled = true;
+                // The strip can't move past its first or last week.
+                buttonUp.IsEnabled = chosenIndex1 < dataView.PointCount - 1;
+                buttonDown.IsEnabled = chosenIndex1 > 0;
                 // A fresh single-week choice can only be extended, so the left button starts
                 // disabled.
                 leftBtnState = false;
@@ -493,8 +495,8 @@ namespace FenriTec {
                     redBrush.Color = Colors.Red;
                     rectangleTouched.Fill = redBrush;
 
-                    buttonUp.IsEnabled = true;
-                    buttonDown.IsEnabled = true;
+                    buttonUp.IsEnabled = chosenIndex1 < dataView.PointCount - 1;
+                    buttonDown.IsEnabled = chosenIndex1 > 0;
 
                     // The week increaser is hidden during Ctrl selection because the range is set
                     // by the two clicks rather than by the increaser.
@@ -1194,8 +1196,8 @@ namespace FenriTec {
                 if (txtAutoCompleteEntity.Text != "Type a symbol..." && txtAutoCompleteEntity.Text != "") {
                     string[] symbolDescription = this.calterenWebWS.GetDescriptions(stringArray);
                     // Each description comes back as "symbol,description". Index 1 is the
-                    // description. A reply without a comma throws, and the empty catch below
-                    // swallows it.
+                    // description. A reply without a comma throws, and the catch below shows the
+                    // service message.
                     string[] descriptionSymbolPair = symbolDescription[0].Split(delimiter);
                         
                         similarStocksWSResults.Add(descriptionSymbolPair[1]);
@@ -1259,11 +1261,15 @@ namespace FenriTec {
                 }
             }
             // The search is recorded on a separate thread so the UI does not wait on the service.
-            ThreadStart tmp = new ThreadStart(InsertSearchTrackingJob);
+            // The symbol and weeks are copied first, so a later search can't change what is recorded.
+            string symbolSearched = this.inputContentEntity;
+            int firstIndex = chosenIndex1, lastIndex = chosenIndex2;
+            ThreadStart tmp = new ThreadStart(() => InsertSearchTrackingJob(symbolSearched, firstIndex, lastIndex));
             Thread thredo = new Thread(tmp);
             thredo.Start();
             #endregion Try
             } catch (Exception Err) {
+                MessageBox.Show("Communication has been interrupted - please check www.calteren.com.");
             }
 
         }
@@ -1271,11 +1277,11 @@ namespace FenriTec {
         /// <summary>
         /// this is a thread in charge of recording the search on the server
         /// </summary>
-        public void InsertSearchTrackingJob() {
+        public void InsertSearchTrackingJob(string symbolSearched, int firstIndex, int lastIndex) {
             #region Try
             try {
                 // All failures are swallowed here, so a failed recording never reaches the user.
-                calterenWebWS.InsertSearchTracking(Guid.NewGuid(), System.DateTime.Now, this.inputContentEntity, System.Convert.ToDateTime(per.FirstDayFirstWeek[chosenIndex1]), System.Convert.ToDateTime(per.LastDayFirstWeek[chosenIndex2]));
+                calterenWebWS.InsertSearchTracking(Guid.NewGuid(), System.DateTime.Now, symbolSearched, System.Convert.ToDateTime(per.FirstDayFirstWeek[firstIndex]), System.Convert.ToDateTime(per.LastDayFirstWeek[lastIndex]));
             #endregion Try
             } catch (Exception err) {
             }
@@ -1382,6 +1388,7 @@ namespace FenriTec {
                 }
                 #endregion Fire_away_search
             } catch (Exception Err) { 
+                MessageBox.Show("Communication has been interrupted - please check www.calteren.com.");
             }
             #endregion Try
         }
