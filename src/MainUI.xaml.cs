@@ -1334,7 +1334,7 @@ namespace FenriTec {
                     txtBlock.FontSize = 12;
                     txtBlock.FontFamily = new FontFamily("Calibri");
                     isEmpty = false;
-                    FinancialInstumrntItem aFinancialInstumrntItem = new FinancialInstumrntItem();
+                    FinancialInstrumentItem aFinancialInstrumentItem = new FinancialInstrumentItem();
                     FinancialInstrument aFinancialInstrument = new FinancialInstrument();
                     string tempDesc = null;
                     if (dictSimilarSymbolAndDescription.ContainsKey(rs.ToString())) {
@@ -1352,11 +1352,11 @@ namespace FenriTec {
                     // The first row gets a -5 top margin and later rows get 3, so the first row
                     // sits closer to the top of the list.
                     if (progCnt == 0) {
-                        aFinancialInstumrntItem.Margin = new Thickness(0, -5, 5, 0);
+                        aFinancialInstrumentItem.Margin = new Thickness(0, -5, 5, 0);
                     } else {
-                        aFinancialInstumrntItem.Margin = new Thickness(0, 3, 5, 0);
+                        aFinancialInstrumentItem.Margin = new Thickness(0, 3, 5, 0);
                     }
-                    aFinancialInstumrntItem.DataContext = aFinancialInstrument;
+                    aFinancialInstrumentItem.DataContext = aFinancialInstrument;
                     Run temp = new Run(aFinancialInstrument.Symbol.ToString());
                     // A leading "^" is dropped from the Run's Name because WPF only accepts
                     // identifier-style names there. The link text keeps the full symbol.
@@ -1365,13 +1365,13 @@ namespace FenriTec {
                         rs.Remove(0, 1);
                     }
                     temp.Name = rs.ToString();
-                    aFinancialInstumrntItem.symbol.Text = "";
-                    aFinancialInstumrntItem.symbol.TextWrapping = TextWrapping.Wrap;
-                    aFinancialInstumrntItem.symbol.Inlines.Add(new Hyperlink(temp));
+                    aFinancialInstrumentItem.symbol.Text = "";
+                    aFinancialInstrumentItem.symbol.TextWrapping = TextWrapping.Wrap;
+                    aFinancialInstrumentItem.symbol.Inlines.Add(new Hyperlink(temp));
                     // Clicking a similar symbol starts a new search with that symbol, using the
                     // same chosen weeks.
                     temp.MouseDown += new MouseButtonEventHandler(OnHyperParameterShow);
-                    similarStocksWP.Children.Add(aFinancialInstumrntItem);
+                    similarStocksWP.Children.Add(aFinancialInstrumentItem);
                     loopCnt += 1;
                     progCnt += 1;
                 }

@@ -2,12 +2,12 @@ using System.Windows.Controls;
 
 namespace FenriTec
 {
-    public partial class FinancialInstumrntItem : UserControl
+    public partial class FinancialInstrumentItem : UserControl
     {
         /// <summary>
         /// InitializeComponent must run first so the symbol and description TextBlocks exist.
         /// </summary>
-        public FinancialInstumrntItem()
+        public FinancialInstrumentItem()
         {
             InitializeComponent();
         }
