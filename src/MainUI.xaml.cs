@@ -112,7 +112,7 @@ namespace FenriTec {
         /// <summary>
         /// this is a list of the indexes of the chosen rectangles
         /// </summary>
-        List<string> listRectanlglesOfInterest;
+        List<string> listRectanglesOfInterest;
         
         List<string> enterRects = new List<string>();
         
@@ -204,14 +204,14 @@ namespace FenriTec {
                 this.dictionaryAttributes = new Dictionary<string, string>();
 
                 per = new Period();
-                List<string> peroidsFirstDayList = new List<string>();
+                List<string> periodsFirstDayList = new List<string>();
                 // The three lists fetched from the service are read by position. Index i in each
                 // one describes the same week, and each list must hold at least
                 // TOTAL_NUMBER_OF_WEEK_PERIODS entries. A shorter list throws in the copy loop
                 // below, which ends in the catch and closes the window.
                 String[] firstDayFirstWeek = calterenWebWS.GetTradeWeeksFirstDayFirstWeek();
                 foreach (string firstDayFirstWeekVar in firstDayFirstWeek) {
-                    peroidsFirstDayList.Add(firstDayFirstWeekVar);
+                    periodsFirstDayList.Add(firstDayFirstWeekVar);
                 }
                 List<string> periodsLastDayList = new List<string>();
                 String[] endTradeWeekFormatted = calterenWebWS.GetTradeWeeksEndTradeWeekFormatted();
@@ -226,7 +226,7 @@ namespace FenriTec {
                 // Later code reads the Period arrays by the rectangle index (0 to 573), so this
                 // copy must finish before any canvas event can fire.
                 for (int i = 0; i < TOTAL_NUMBER_OF_WEEK_PERIODS; i++) {
-                    per.FirstDayFirstWeek[i] = peroidsFirstDayList[i];
+                    per.FirstDayFirstWeek[i] = periodsFirstDayList[i];
                     per.LastDayFirstWeek[i] = periodsLastDayList[i];
                     per.DaysToAnalyzeString[i] = periodsDaysToAnalyzeStringList[i];
                 }
@@ -320,14 +320,14 @@ namespace FenriTec {
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void recanglet_MouseLeave(object sender, MouseEventArgs e) {
+        private void rectangle_MouseLeave(object sender, MouseEventArgs e) {
             #region Try
             try {
                 // The chosen range is rebuilt from chosenIndex1..chosenIndex2 on every leave, so a
                 // rectangle inside the range keeps its highlight.
-                this.listRectanlglesOfInterest = new List<string>();
+                this.listRectanglesOfInterest = new List<string>();
                 for (int i = this.chosenIndex1; i <= this.chosenIndex2; i++) {
-                    listRectanlglesOfInterest.Add(i.ToString());
+                    listRectanglesOfInterest.Add(i.ToString());
                 }
                 canvasToolTip.IsOpen = false;
                 Rectangle tempRect = (Rectangle)e.Source;
@@ -336,13 +336,13 @@ namespace FenriTec {
                 // first character leaves the number.
                 this.currentRectangleEnteredIndex = Convert.ToInt32(tempRect.Name.ToString().Remove(0, 1));
 
-                if (this.listRectanlglesOfInterest.Contains(currentRectangleEnteredIndex.ToString()) == false) {
+                if (this.listRectanglesOfInterest.Contains(currentRectangleEnteredIndex.ToString()) == false) {
                     // Chosen1.Text holds a date range, not a rectangle name, so this comparison
                     // decides only whether a rectangle outside the range goes back to light gray.
                     if (Chosen1.Text != tempRect.Name.ToString()) {
-                        SolidColorBrush yellowBrush = new SolidColorBrush();
-                        yellowBrush.Color = Colors.LightGray;
-                        tempRect.Fill = yellowBrush;
+                        SolidColorBrush grayBrush = new SolidColorBrush();
+                        grayBrush.Color = Colors.LightGray;
+                        tempRect.Fill = grayBrush;
                     }
                 }
             #endregion Try
@@ -358,12 +358,12 @@ namespace FenriTec {
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void recanglet_MouseEnter(object sender, MouseEventArgs e) {
+        private void rectangle_MouseEnter(object sender, MouseEventArgs e) {
             #region Try
             try {
-                List<string> listRectanlglesOfInterest = new List<string>();
+                List<string> listRectanglesOfInterest = new List<string>();
                 for (int i = this.chosenIndex1; i <= this.chosenIndex2; i++) {
-                    listRectanlglesOfInterest.Add(i.ToString());
+                    listRectanglesOfInterest.Add(i.ToString());
                 }
                 canvasToolTip.IsOpen = false;
                 Rectangle tempRect = (Rectangle)e.Source;
@@ -374,15 +374,15 @@ namespace FenriTec {
 
                 // Rectangles inside the chosen range keep their colour while hovered, and any
                 // other rectangle turns green on hover.
-                if (listRectanlglesOfInterest.Contains(currentRectangleEnteredIndex.ToString()) == false) {
+                if (listRectanglesOfInterest.Contains(currentRectangleEnteredIndex.ToString()) == false) {
                     if (Chosen1.Text == tempRect.Name.ToString()) {
                         SolidColorBrush redBrush = new SolidColorBrush();
                         redBrush.Color = Colors.Red;
                         tempRect.Fill = redBrush;
                     } else {
-                        SolidColorBrush yellowBrush = new SolidColorBrush();
-                        yellowBrush.Color = Colors.Green;
-                        tempRect.Fill = yellowBrush;
+                        SolidColorBrush greenBrush = new SolidColorBrush();
+                        greenBrush.Color = Colors.Green;
+                        tempRect.Fill = greenBrush;
                     }
                 }
             #endregion Try
@@ -601,14 +601,14 @@ namespace FenriTec {
         /// <summary>
         /// removes weeks from the gui and from the whole plan
         /// </summary>
-        /// <param name="substructOneWeek"></param>
-        void wi_LeftBtnPressed(int substructOneWeek) {
+        /// <param name="subtractOneWeek"></param>
+        void wi_LeftBtnPressed(int subtractOneWeek) {
             this.rightBtnState = true;
             this.wi.rightBtn.IsEnabled = rightBtnState;
             this.numberOfWeeksChosen -= 1;
             // The end index goes down by the step. The branch below clamps it so it never falls
             // below the start of the range.
-            chosenIndex2 -= substructOneWeek;
+            chosenIndex2 -= subtractOneWeek;
 
             if (chosenIndex2 > chosenIndex1) {
                 this.AddWeekOnCanvas();
@@ -670,16 +670,16 @@ namespace FenriTec {
                 #region LIST
                 // This list is only used for its Count, which is the current range length, so the
                 // move keeps the same number of weeks.
-                this.listRectanlglesOfInterest = new List<string>();
+                this.listRectanglesOfInterest = new List<string>();
                 for (int i = this.chosenIndex1; i <= this.chosenIndex2; i++) {
-                    listRectanlglesOfInterest.Add(i.ToString());
+                    listRectanglesOfInterest.Add(i.ToString());
                 }
                 #endregion LIST
 
                 this.chosenIndex1 = this.chosenIndex1 + directionIncrement;
                 // Both ends shift together. Example: a range of 10..12 moved by +1 becomes 11..13,
                 // and the length stays 3.
-                this.chosenIndex2 = this.chosenIndex1 + this.listRectanlglesOfInterest.Count - 1;
+                this.chosenIndex2 = this.chosenIndex1 + this.listRectanglesOfInterest.Count - 1;
 
                 #region GUI
                 this.DrawCanvas(false);
@@ -900,9 +900,9 @@ namespace FenriTec {
                 // The "w" + index name is the only link between a rectangle and its week. Handlers
                 // recover the index by stripping the first character.
                 rect.Name = "w" + i.ToString();
-                rect.MouseEnter += new MouseEventHandler(recanglet_MouseEnter);
+                rect.MouseEnter += new MouseEventHandler(rectangle_MouseEnter);
                 rect.MouseDown += new MouseButtonEventHandler(rect_MouseDown);
-                rect.MouseLeave += new MouseEventHandler(recanglet_MouseLeave);
+                rect.MouseLeave += new MouseEventHandler(rectangle_MouseLeave);
                 Canvas.SetLeft(rect, points[i].X);
                 Canvas.SetTop(rect, points[i].Y);
                 canvas.Children.Add(rect);

@@ -19,7 +19,7 @@ namespace FenriTec
             RightBtnPressed(1);
         }
 
-        public delegate void SubtractWeek(int substructOneWeek);
+        public delegate void SubtractWeek(int subtractOneWeek);
         public event SubtractWeek LeftBtnPressed;
         private void leftBtn_Click(object sender, RoutedEventArgs e)
         {
