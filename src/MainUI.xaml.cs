@@ -334,12 +334,12 @@ namespace FenriTec {
 
                 // Rectangle names are "w" followed by the index, for example "w287". Removing the
                 // first character leaves the number.
-                this.currentRectangleEnteredIndex = Convert.ToInt32(tempRect.Name.ToString().Remove(0, 1));
+                this.currentRectangleEnteredIndex = Convert.ToInt32(tempRect.Name.Remove(0, 1));
 
                 if (this.listRectanglesOfInterest.Contains(currentRectangleEnteredIndex.ToString()) == false) {
                     // Chosen1.Text holds a date range, not a rectangle name, so this comparison
                     // decides only whether a rectangle outside the range goes back to light gray.
-                    if (Chosen1.Text != tempRect.Name.ToString()) {
+                    if (Chosen1.Text != tempRect.Name) {
                         SolidColorBrush grayBrush = new SolidColorBrush();
                         grayBrush.Color = Colors.LightGray;
                         tempRect.Fill = grayBrush;
@@ -367,7 +367,7 @@ namespace FenriTec {
                 }
                 canvasToolTip.IsOpen = false;
                 Rectangle tempRect = (Rectangle)e.Source;
-                this.currentRectangleEnteredIndex = Convert.ToInt32(tempRect.Name.ToString().Remove(0, 1));
+                this.currentRectangleEnteredIndex = Convert.ToInt32(tempRect.Name.Remove(0, 1));
                 // The tooltip text is the first and last day of the hovered week, read from the
                 // Period arrays at the same index.
                 this.PresentHoverWeek(currentRectangleEnteredIndex, per.FirstDayFirstWeek[currentRectangleEnteredIndex] + " - " + per.LastDayFirstWeek[currentRectangleEnteredIndex]);
@@ -375,7 +375,7 @@ namespace FenriTec {
                 // Rectangles inside the chosen range keep their colour while hovered, and any
                 // other rectangle turns green on hover.
                 if (listRectanglesOfInterest.Contains(currentRectangleEnteredIndex.ToString()) == false) {
-                    if (Chosen1.Text == tempRect.Name.ToString()) {
+                    if (Chosen1.Text == tempRect.Name) {
                         SolidColorBrush redBrush = new SolidColorBrush();
                         redBrush.Color = Colors.Red;
                         tempRect.Fill = redBrush;
@@ -411,7 +411,6 @@ namespace FenriTec {
                 chosenIndex2 = chosenIndex1;
                 this.numberOfWeeksChosen = 1;
 
-                // Manage WeekIncreaserV4
                 txtTo.Visibility = Visibility.Collapsed;
                 Chosen2.Visibility = Visibility.Collapsed;
 
@@ -422,7 +421,7 @@ namespace FenriTec {
                 // no earlier highlight survives.
                 this.DrawCanvas(false);
 
-                string content = tempChosen.Name.ToString();
+                string content = tempChosen.Name;
                 // The index comes from the clicked rectangle's name ("w" + index), not from its
                 // position on screen.
                 this.chosenIndex1 = Convert.ToInt32(content.Remove(0, 1));
@@ -471,7 +470,6 @@ namespace FenriTec {
                     chosenIndex2 = chosenIndex1;
                     this.numberOfWeeksChosen = 1;
 
-                    // Manage WeekIncreaserV4
                     txtTo.Visibility = Visibility.Collapsed;
                     Chosen2.Visibility = Visibility.Collapsed;
 
@@ -481,7 +479,7 @@ namespace FenriTec {
 
                     this.DrawCanvas(false);
 
-                    string content = tempChosen.Name.ToString();
+                    string content = tempChosen.Name;
                     this.chosenIndex1 = Convert.ToInt32(content.Remove(0, 1));
                     chosenIndex2 = chosenIndex1;
                     this.ShowHideBeginTitle();
@@ -507,7 +505,6 @@ namespace FenriTec {
 
                     this.canvasToolTip.IsOpen = false;
 
-                    // Manage WeekIncreaserV4
                     txtTo.Visibility = Visibility.Collapsed;
 
                     tempChosen = (Rectangle)e.Source;
@@ -515,7 +512,7 @@ namespace FenriTec {
                     // below, from chosenIndex1 to the clicked week.
                     this.DrawCanvas(false);
 
-                    string content = tempChosen.Name.ToString();
+                    string content = tempChosen.Name;
                     chosenIndex2 = Convert.ToInt32(content.Remove(0, 1));
                     this.ShowHideBeginTitle();
                     leftBtnState = false;
@@ -712,8 +709,8 @@ namespace FenriTec {
                     Chosen2.Visibility = Visibility.Visible;
                     txtTo.Visibility = Visibility.Visible;
                     if (this.chosenIndex2 <= dataView.PointCount - 1) {
-                        this.Chosen1.Text = per.FirstDayFirstWeek[this.chosenIndex1].ToString();
-                        this.Chosen2.Text = per.LastDayFirstWeek[chosenIndex2].ToString();
+                        this.Chosen1.Text = per.FirstDayFirstWeek[this.chosenIndex1];
+                        this.Chosen2.Text = per.LastDayFirstWeek[chosenIndex2];
                         this.numWeeksAnalyzingTxt.Text = (this.chosenIndex2 - this.chosenIndex1 + 1).ToString();
                         this.weekOrWeeksTxt.Text = "weeks";
 
@@ -880,9 +877,6 @@ namespace FenriTec {
             // PointCount - 1 always mean index 573.
             dataView.PointCount = TOTAL_NUMBER_OF_WEEK_PERIODS;
             System.Windows.Point[] points = new System.Windows.Point[dataView.PointCount];
-            Point[] pointText = new Point[dataView.PointCount];
-
-            double angle = Math.PI * 2 / dataView.PointCount;
             int i;
             for (i = 0; i < dataView.PointCount; i++) {
                 points[i] = new System.Windows.Point(i, 5);
@@ -911,7 +905,7 @@ namespace FenriTec {
             if (isLaunchedFirstTime == true) {
                 // The first-launch draw also writes the middle week's dates and places the
                 // increaser under it, with only extending allowed.
-                Chosen1.Text = per.FirstDayFirstWeek[dataView.PointCount / 2].ToString() + " - " + per.LastDayFirstWeek[dataView.PointCount / 2].ToString();
+                Chosen1.Text = per.FirstDayFirstWeek[dataView.PointCount / 2] + " - " + per.LastDayFirstWeek[dataView.PointCount / 2];
                 this.numWeeksAnalyzingTxt.Text = "1";
                 this.weekOrWeeksTxt.Text = "week";
 
@@ -933,7 +927,6 @@ namespace FenriTec {
             chosenIndex2 = 0;
             this.numberOfWeeksChosen = 1;
 
-            // Manage WeekIncreaserV4
             txtTo.Visibility = Visibility.Collapsed;
             Chosen2.Visibility = Visibility.Collapsed;
 
@@ -941,8 +934,6 @@ namespace FenriTec {
 
             this.DrawCanvas(false);
 
-            // content is not used. The jump always goes to index 0.
-            string content = tempChosen.Name.ToString();
             Rectangle rectangleTouched = (Rectangle)canvas.Children[chosenIndex1];
 
             Chosen1.Text = per.FirstDayFirstWeek[chosenIndex1] + " - " + per.LastDayFirstWeek[chosenIndex1];
@@ -1023,13 +1014,13 @@ namespace FenriTec {
             // For chosen 2
             if (chosenIndex2 <= dataView.PointCount - 1) {
                 if (chosenIndex1 == chosenIndex2) {
-                    Chosen1.Text = per.FirstDayFirstWeek[chosenIndex1].ToString() + " - " + per.LastDayFirstWeek[chosenIndex1].ToString();
+                    Chosen1.Text = per.FirstDayFirstWeek[chosenIndex1] + " - " + per.LastDayFirstWeek[chosenIndex1];
                     Chosen2.Text = "";
                     this.numWeeksAnalyzingTxt.Text = "1";
                     this.weekOrWeeksTxt.Text = "week";
                 } else {
-                    Chosen1.Text = per.FirstDayFirstWeek[chosenIndex1].ToString();
-                    Chosen2.Text = per.LastDayFirstWeek[chosenIndex2].ToString();
+                    Chosen1.Text = per.FirstDayFirstWeek[chosenIndex1];
+                    Chosen2.Text = per.LastDayFirstWeek[chosenIndex2];
                     this.numWeeksAnalyzingTxt.Text = (chosenIndex2 - chosenIndex1 + 1).ToString();
                     this.weekOrWeeksTxt.Text = "weeks";
                 }
@@ -1123,8 +1114,7 @@ namespace FenriTec {
                     // Return acts only when an item is selected. It runs the search with that
                     // symbol and then refills the list from the box text.
                     if (dropDownlistBoxEntity.SelectedIndex >= 0) {
-                        ListBoxItem lbi = new ListBoxItem();
-                        lbi = (ListBoxItem)dropDownlistBoxEntity.SelectedItem;
+                        ListBoxItem lbi = (ListBoxItem)dropDownlistBoxEntity.SelectedItem;
                         txtAutoCompleteEntity.Text = lbi.Content.ToString();
                         inputContentEntity = txtAutoCompleteEntity.Text;
                         this.PresentRelevancyAndSimilarStocks();
@@ -1201,9 +1191,9 @@ namespace FenriTec {
                     string[] descriptionSymbolPair = symbolDescription[0].Split(delimiter);
                         
                         similarStocksWSResults.Add(descriptionSymbolPair[1]);
-                        if (!string.IsNullOrEmpty(similarStocksWSResults[0].ToString())) {
+                        if (!string.IsNullOrEmpty(similarStocksWSResults[0])) {
                             symbolDescriptionTxt.Visibility = System.Windows.Visibility.Visible;
-                            symbolDescriptionTxt.Text = similarStocksWSResults[0].ToString();
+                            symbolDescriptionTxt.Text = similarStocksWSResults[0];
                         }
                         else {
                             symbolDescriptionTxt.Visibility = System.Windows.Visibility.Collapsed;
@@ -1232,7 +1222,7 @@ namespace FenriTec {
                 // A single result that is the searched symbol itself ends in the "No matchs found"
                 // text of PresentLongAndShortTermSymbols.
                 if (nonRepeatCollect.Count() > 0) {
-                    var NonRepeat = similarStocksList.Select(p => p).Take(NUM_SYMBOLS_TO_RETRIEVE);
+                    var NonRepeat = similarStocksList.Take(NUM_SYMBOLS_TO_RETRIEVE);
                     similarStocksList = NonRepeat.ToList();
                 
                     this.PresentLongAndShortTermSymbols(similarStocksList, this.inputContentEntity);
@@ -1251,8 +1241,8 @@ namespace FenriTec {
                 Chosen2.Visibility = Visibility.Visible;
                 txtTo.Visibility = Visibility.Visible;
                 if (chosenIndex2 <= dataView.PointCount - 1) {
-                    this.Chosen1.Text = per.FirstDayFirstWeek[this.chosenIndex1].ToString();
-                    this.Chosen2.Text = per.LastDayFirstWeek[chosenIndex2].ToString();
+                    this.Chosen1.Text = per.FirstDayFirstWeek[this.chosenIndex1];
+                    this.Chosen2.Text = per.LastDayFirstWeek[chosenIndex2];
                     this.numWeeksAnalyzingTxt.Text = (this.chosenIndex2 - this.chosenIndex1 + 1).ToString();
                     this.weekOrWeeksTxt.Text = "weeks";
 
@@ -1264,9 +1254,7 @@ namespace FenriTec {
             // The symbol and weeks are copied first, so a later search can't change what is recorded.
             string symbolSearched = this.inputContentEntity;
             int firstIndex = chosenIndex1, lastIndex = chosenIndex2;
-            ThreadStart tmp = new ThreadStart(() => InsertSearchTrackingJob(symbolSearched, firstIndex, lastIndex));
-            Thread thredo = new Thread(tmp);
-            thredo.Start();
+            new Thread(() => InsertSearchTrackingJob(symbolSearched, firstIndex, lastIndex)).Start();
             #endregion Try
             } catch (Exception Err) {
                 MessageBox.Show("Communication has been interrupted - please check www.calteren.com.");
@@ -1302,38 +1290,24 @@ namespace FenriTec {
                 // split as "symbol,description".
                 string[] symbolDescription = this.calterenWebWS.GetDescriptions(similarSymbols);
                 foreach (string description in symbolDescription) {
-                    string tempString = description;
-                    similarSymbolsDescriptions.Add(tempString);
+                    similarSymbolsDescriptions.Add(description);
                 }
                 char[] delimiter = new char[] { ',' };
                 foreach (string description in similarSymbolsDescriptions) {
-                    string tempString = description;
-                    string[] descriptionSymbolPair = tempString.Split(delimiter);
+                    string[] descriptionSymbolPair = description.Split(delimiter);
                     // The key is the text before the first comma and the value is the text after
                     // it. Any text after a second comma is not kept.
                     dictSimilarSymbolAndDescription.Add(descriptionSymbolPair[0], descriptionSymbolPair[1]);
                 }
-                TextBlock txtBlock = new TextBlock();
-                bool isEmpty = true;
-                int loopCnt = 0;
                 int progCnt = 0;
                 #region Fire_away_search
-                loopCnt += 1;
                 // The searched symbol is removed from its own results, so the panel lists only
                 // other symbols.
                 similarSymbolsRanked.Remove(symbolOfInterest);
                 foreach (string currSymbol in similarSymbolsRanked) {
-                    TextBlock txtTBlock = new TextBlock();
-                    txtTBlock.Text = currSymbol;
-                    // This builds the font container that we will be using to show symbols and their descriptions
-                    txtBlock = new TextBlock();
                     StringBuilder rs = new StringBuilder();
                     rs.Append(currSymbol);
                     string tempS = rs.ToString().Trim();
-                    txtBlock.Text = tempS;
-                    txtBlock.FontSize = 12;
-                    txtBlock.FontFamily = new FontFamily("Calibri");
-                    isEmpty = false;
                     FinancialInstrumentItem aFinancialInstrumentItem = new FinancialInstrumentItem();
                     FinancialInstrument aFinancialInstrument = new FinancialInstrument();
                     string tempDesc = null;
@@ -1357,11 +1331,10 @@ namespace FenriTec {
                         aFinancialInstrumentItem.Margin = new Thickness(0, 3, 5, 0);
                     }
                     aFinancialInstrumentItem.DataContext = aFinancialInstrument;
-                    Run temp = new Run(aFinancialInstrument.Symbol.ToString());
+                    Run temp = new Run(aFinancialInstrument.Symbol);
                     // A leading "^" is dropped from the Run's Name because WPF only accepts
                     // identifier-style names there. The link text keeps the full symbol.
-                    int ind = Convert.ToInt32(currSymbol[0].ToString() == "^");
-                    if (ind == 1) {
+                    if (currSymbol[0] == '^') {
                         rs.Remove(0, 1);
                     }
                     temp.Name = rs.ToString();
@@ -1372,7 +1345,6 @@ namespace FenriTec {
                     // same chosen weeks.
                     temp.MouseDown += new MouseButtonEventHandler(OnHyperParameterShow);
                     similarStocksWP.Children.Add(aFinancialInstrumentItem);
-                    loopCnt += 1;
                     progCnt += 1;
                 }
                 // When the only result was the searched symbol itself, nothing is drawn and the
@@ -1415,15 +1387,13 @@ namespace FenriTec {
                     // returned string becomes one list entry, in the order received.
                     String[] symbolsAvailable = this.calterenWebWS.GetSymbols(this.SYMBOL_NODE_NAVIGATION_VIEW_ALL, this.SYMBOL_PULLING_COLUMN, inputContentEntity);
                     foreach (string symbolAvailable in symbolsAvailable) {
-                        string tempString = symbolAvailable;
-                        dirsToSearch.Add(tempString);
+                        dirsToSearch.Add(symbolAvailable);
                     }
                     foreach (string currText in dirsToSearch) {
-                        string tempString = currText;
                         ListBoxItem lbi = new ListBoxItem();
                         lbi.MouseEnter += new MouseEventHandler(lbi_MouseEnter);
                         lbi.MouseLeave += new MouseEventHandler(lbi_MouseLeave);
-                        lbi.Content = tempString;
+                        lbi.Content = currText;
                         dropDownlistBoxEntity.Items.Add(lbi);
                     }
                 }
