@@ -405,8 +405,6 @@ namespace FenriTec {
 
                 //reset everything
                 ctrlPressed = 1;
-                buttonDown.IsEnabled = true;
-                buttonUp.IsEnabled = true;
 
                 chosenIndex2 = chosenIndex1;
                 this.numberOfWeeksChosen = 1;
